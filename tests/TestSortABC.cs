@@ -60,5 +60,33 @@ namespace SortABC
                     Assert.AreEqual(dt1.Rows[i][j].ToString(), sr.Sort(sr.RunSort(dt), dt).Rows[i][j].ToString());
 
         }
+
+        [Test]
+        public void TestSortTen()
+        {
+            String[] ten = new String[] { "An", "Ăn", "Ân", "Dung", "Đức", "Em", "Êm", "On", "Ôn", "Ơn", "Thanh", "Thành", "Thảnh", "Thãnh", "Thánh", "Thạnh", "Ung", "Ưng" };
+            DataTable dt2 = sr.InitTable(new String[] { "Ma", "Ho", "Dem", "Ten" });
+            for (int i = 0; i < ten.Length; i++)
+                sr.AddRow(dt2, new String[] { i + "", "Nguyễn", "Văn", ten[(i * 7) % ten.Length] });
+            DataTable dtResult = sr.Sort(sr.RunSort(dt2), dt2);
+            for (int i = 0; i < ten.Length; i++)
+                Assert.AreEqual(ten[i], dtResult.Rows[i]["Ten"].ToString());
+        }
+
+        [Test]
+        public void TestSortDemHo()
+        {
+            DataTable dt2 = sr.InitTable(new String[] { "Ma", "Ho", "Dem", "Ten" });
+            sr.AddRow(dt2, new String[] { "01", "Nguyễn", "Văn", "An" });
+            sr.AddRow(dt2, new String[] { "02", "Đỗ", "Văn", "An" });
+            sr.AddRow(dt2, new String[] { "03", "Trần", "Thị", "An" });
+            sr.AddRow(dt2, new String[] { "k'9", "Vũ", "", "An" });
+            sr.AddRow(dt2, new String[] { "05", "Dương", "Văn", "An" });
+            sr.AddRow(dt2, new String[] { "06", "Lê", "Văn", "An" });
+            String[] ma = new String[] { "k'9", "03", "05", "02", "06", "01" };
+            DataTable dtResult = sr.Sort(sr.RunSort(dt2), dt2);
+            for (int i = 0; i < ma.Length; i++)
+                Assert.AreEqual(ma[i], dtResult.Rows[i]["Ma"].ToString());
+        }
     }
 }
