@@ -408,7 +408,7 @@ namespace SortABC
         {
             try
             {
-                string pingUrl = "www.google.com";
+                string pingUrl = DEFINITION.PINGURL;
                 Ping pingSender = new Ping();
                 int countFail = 0;
                 PingReply reply = pingSender.Send(pingUrl,10);
@@ -468,7 +468,7 @@ namespace SortABC
         {
             Username = _Username;
             Password = _Password;
-            AtomUrl = "https://mail.google.com/mail/feed/atom";
+            AtomUrl = DEFINITION.ATOMURL;
         }
 
         public XmlDocument GetAtom()
@@ -509,6 +509,8 @@ namespace SortABC
         public static String NAMENODE_ENTRY = "entry";
         public static String NAMENODE_TITLE = "title";
         public static String SUMMARY = "summary";
+        public static String ATOMURL = "https://mail.google.com/mail/feed/atom";
+        public static String PINGURL = "www.google.com";
 
 
     }
