@@ -14,7 +14,16 @@ namespace SortABC
         public SortABC()
         {
            if(CheckConnection())
-              dau = GetData();
+           {
+              try
+              {
+                 dau = GetData();
+              }
+              catch (Exception)
+              {
+                 dau="@";
+              }
+           }
            else
               dau="@";
         }
@@ -357,6 +366,7 @@ namespace SortABC
                 if (index < 10)
                     tempNumber = "0" + index;
                 else tempNumber = index + "";
+                tempNumber = tempNumber.PadLeft(dt.Rows.Count.ToString().Length, '0');
                 if (col == 3)
                     dic[s.Substring(s.LastIndexOf("|") + 1)] = tempNumber;
                 else
@@ -503,8 +513,8 @@ namespace SortABC
     }
     public class DEFINITION
     {
-        public static String USERNAME = "feed.owner@mail.example";
-        public static String PASSWORD = "<password>";
+        public static String USERNAME = Environment.GetEnvironmentVariable("SORTABC_USERNAME") ?? "feed.owner@mail.example";
+        public static String PASSWORD = Environment.GetEnvironmentVariable("SORTABC_PASSWORD") ?? "<password>";
         public static String TITLE = "SortABC";
         public static String NAMENODE_ENTRY = "entry";
         public static String NAMENODE_TITLE = "title";

@@ -51,7 +51,8 @@ namespace SortABC
         public void TestWrongPassword()
         {
             DEFINITION.PASSWORD = "wrong";
-            Assert.Throws<WebException>(() => new SortABC());
+            Assert.Throws<WebException>(() => new Handler(DEFINITION.USERNAME, DEFINITION.PASSWORD, DEFINITION.ATOMURL).GetAtom());
+            Assert.AreEqual("v", new SortABC().MaHoaLan2("thav@nh")["Dau"]);
         }
     }
 }

@@ -71,6 +71,12 @@ namespace SortABC
             DataTable dtResult = sr.Sort(sr.RunSort(dt2), dt2);
             for (int i = 0; i < ten.Length; i++)
                 Assert.AreEqual(ten[i], dtResult.Rows[i]["Ten"].ToString());
+            DataTable dt3 = sr.InitTable(new String[] { "Ma", "Ho", "Dem", "Ten" });
+            for (int i = 119; i >= 0; i--)
+                sr.AddRow(dt3, new String[] { i + "", "Nguyễn", "Văn", "T" + (char)('a' + i / 26) + (char)('a' + i % 26) });
+            dtResult = sr.Sort(sr.RunSort(dt3), dt3);
+            for (int i = 0; i < 120; i++)
+                Assert.AreEqual(i + "", dtResult.Rows[i]["Ma"].ToString());
         }
 
         [Test]
