@@ -263,7 +263,7 @@ namespace SortABC
             String[] resultString = new string[ch.Length];
             for (int i = 0; i < ch.Length; i++)
             {
-                resultString[i] = ch.Substring(i, 1).ToString();
+                resultString[i] = ch.Substring(i, 1);
             }
             return resultString;
         }
@@ -418,10 +418,9 @@ namespace SortABC
         {
             try
             {
-                string pingUrl = DEFINITION.PINGURL;
                 Ping pingSender = new Ping();
                 int countFail = 0;
-                PingReply reply = pingSender.Send(pingUrl,10);
+                PingReply reply = pingSender.Send(DEFINITION.PINGURL,10);
                 if (reply.Status != IPStatus.Success)
                         countFail++;
                 if (countFail == 1)
