@@ -356,12 +356,12 @@ namespace SortABC
             IOrderedEnumerable<string> orderByDau = dataOrderByDau.OrderBy(x => x.Substring(0, x.LastIndexOf("|")));
 
             int index = 0;
+            String tenTruoc = "";
             String dauTruoc = "";
-            String dauTemp = "";
             foreach (String s in orderByTen)
             {
                 String tempNumber = "";
-                if (s.Substring(0, s.LastIndexOf("|")) != dauTruoc)
+                if (s.Substring(0, s.LastIndexOf("|")) != tenTruoc)
                     index++;
                 if (index < 10)
                     tempNumber = "0" + index;
@@ -371,19 +371,19 @@ namespace SortABC
                     dic[s.Substring(s.LastIndexOf("|") + 1)] = tempNumber;
                 else
                     dic[s.Substring(s.LastIndexOf("|") + 1)] += tempNumber;
-                dauTruoc = s.Substring(0, s.LastIndexOf("|"));
+                tenTruoc = s.Substring(0, s.LastIndexOf("|"));
             }
             index = 0;
             foreach (String s in orderByDau)
             {
                 String tempNumber = "";
-                if (s.Substring(0, s.LastIndexOf("|")) != dauTemp)
+                if (s.Substring(0, s.LastIndexOf("|")) != dauTruoc)
                     index++;
                 if (index < 10)
                     tempNumber = "0" + index;
                 else tempNumber = index + "";
                 dic[s.Substring(s.LastIndexOf("|") + 1)] += tempNumber;
-                dauTemp = s.Substring(0, s.LastIndexOf("|"));
+                dauTruoc = s.Substring(0, s.LastIndexOf("|"));
             }
         }
 
