@@ -75,7 +75,7 @@ namespace SortABC
             for (int i = 119; i >= 0; i--)
                 sr.AddRow(dt3, new String[] { i + "", "Nguyễn", "Văn", "T" + (char)('a' + i / 26) + (char)('a' + i % 26) });
             dtResult = sr.Sort(sr.RunSort(dt3), dt3);
-            for (int i = 0; i < 120; i++)
+            for (int i = 0; i < dt3.Rows.Count; i++)
                 Assert.AreEqual(i + "", dtResult.Rows[i]["Ma"].ToString());
         }
 
